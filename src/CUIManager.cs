@@ -204,7 +204,7 @@ public class CUIManager : MonoBehaviour
 		optionWnd.SetActive(false);
 
 
-		if ( CGameManager.optionMode == CGameManager.OPTION_MODE.LOW )
+		if ( CGameManager.optionMode == enumOptionMode.OPTION_MODE_LOW )
 		{
 			lowModeWnd.SetActive(true);
 		}
@@ -217,7 +217,7 @@ public class CUIManager : MonoBehaviour
 	public void touchEvent(string unitNo, int stat)
 	{
         // Touch effects are spawned only in LOW option mode.
-        if (CGameManager.optionMode == CGameManager.OPTION_MODE.LOW)
+        if (CGameManager.optionMode == enumOptionMode.OPTION_MODE_LOW)
         {
             mousePos = Input.mousePosition;
             GameObject newEft = (GameObject)Instantiate(eft);
@@ -324,7 +324,7 @@ public class CUIManager : MonoBehaviour
 			AudioListener.volume = 1f;
 		}
 		
-		if ( CGameManager.optionMode == CGameManager.OPTION_MODE.LOW )
+		if ( CGameManager.optionMode == enumOptionMode.OPTION_MODE_LOW )
 		{
 			lowModeWnd.SetActive(true);
 		}
@@ -339,8 +339,9 @@ public class CUIManager : MonoBehaviour
 			titleUI.SetActive ( true );
 			gameUI.SetActive(false);
 
-			// titleTime is not decremented in this class. The title screen ends here only once it
-			// reaches zero, and it is then reset to 4 for the next time.
+			// titleTime counts down while the title shows. The title screen ends once it reaches
+			// zero, and it is then reset to 4 for the next time.
+			titleTime -= Time.deltaTime;
 			if ( titleTime <= 0)
 			{
 				CGameManager.isTitleMode = false;
