@@ -40,7 +40,6 @@ namespace UnityEngine
 		/// <summary>host: removes at once, as when the host clears its scene.</summary>
 		public static void DestroyImmediate(Object obj)
 		{
-			if (obj is Component) { ((Component)obj).isDestroyed = true; ((Component)obj).gameObject.components.Remove((Component)obj); return; }
 			GameObject go = (GameObject)obj;
 			foreach (Transform child in go.transform.children.ToArray()) DestroyImmediate(child.gameObject);
 			go.isDestroyed = true;
@@ -157,7 +156,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		internal override bool destroyed { get { return isDestroyed || gameObject.destroyed; } }
+		internal override bool destroyed { get { return gameObject.destroyed; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }

@@ -43,7 +43,7 @@ public class ChestSaveAndAdTests : GameTest
 		GameObject bonus = GameObject.Find("chestBonus(Clone)");
 		bool[] shown = new bool[3];
 		for (int i = 0; i != 3; ++i) shown[i] = bonus.transform.GetChild(i).gameObject.activeSelf;
-		Assert.Equal(1, Array.FindAll(shown, s => s).Length);
+		Assert.Single(Array.FindAll(shown, s => s));
 		if (shown[0])
 		{
 			Assert.True(PlayerStat.curGold >= 50000);
