@@ -168,8 +168,8 @@ public class CUIManager : MonoBehaviour
         UISlider gauge = lowModeGaugeKill.GetComponent<UISlider>();
 
         // The player's share of the combined count, e.g. 3 player kills against 1 enemy kill fills
-        // 0.75.
-        double value = (double)player / (double)( player + enemy);
+        // 0.75; with none on either side it stands even.
+        double value = player + enemy > 0 ? (double)player / (double)( player + enemy) : 0.5;
         gauge.value = (float)value;
 
 	    playerKillCnt.text = player.ToString("#,##0");
@@ -181,7 +181,7 @@ public class CUIManager : MonoBehaviour
 	
         UISlider gauge = lowModeGaugeUnit.GetComponent<UISlider>();
 
-        double value = (double)player / (double)(player + enemy);
+        double value = player + enemy > 0 ? (double)player / (double)(player + enemy) : 0.5;
         gauge.value = (float)value;
 
         playerUnitCnt.text = player.ToString("#,##0");

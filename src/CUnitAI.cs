@@ -33,10 +33,11 @@ public class CUnitAI : MonoBehaviour {
 	}
 	
 	public void SetDamage(float damage) {
+		// A unit can be hit again in the frame it dies, before destruction completes; it is
+		// already dead then, so its rewards are granted once.
+		if (life <= 0) return;
 		life -= damage;
 		
-		// A unit can take this path more than once in a frame before destruction completes, so
-		// rewards are granted per call.
 		if (life <= 0) {
 			// statistic work :)
 			if (isPlayer == false) {

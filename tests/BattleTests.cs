@@ -66,7 +66,9 @@ public class BattleTests : GameTest
 		PlayerStat.curStage = PlayerStat.maxStage = 4;
 		PlayerStat.upgradeLevel[2] = 2;
 		Run(1.2f);
-		Units("Enemy")[0].GetComponent<CUnitAI>().SetDamage(100);
+		CUnitAI enemy = Units("Enemy")[0].GetComponent<CUnitAI>();
+		enemy.SetDamage(100);
+		enemy.SetDamage(100);	// a second attacker in the same frame, before the destruction
 		Assert.Equal(46ul, PlayerStat.curGold);	// 2 * 10 * 1 * (1 + 4/3)
 		Assert.Equal(1ul, PlayerStat.curKill);
 	}
