@@ -7,7 +7,7 @@ public class CGame : MonoBehaviour {
 	/// <summary>
 	/// Last 20 one-second gold gains; their mean becomes goldPerSec.
 	/// </summary>
-	static public List<ulong> recentColdPerSec = new List<ulong>();
+	static public List<ulong> recentGoldPerSec = new List<ulong>();
 	int frameCount = 0, lastFrameCount = 60;
 	float coinCalcTimer = 1.0f;
 	float lowModeCheck = 0;
@@ -56,17 +56,17 @@ public class CGame : MonoBehaviour {
 			// a zero or wrapped sample.
 			if( oldCoin != 0 ) {
 				if( PlayerStat.curGold > oldCoin ) {
-					recentColdPerSec.Add( (PlayerStat.curGold - oldCoin) );
-					if( recentColdPerSec.Count > 20 )
-						recentColdPerSec.RemoveAt(0);
-					ulong vv = 0;
-					for( int i=0; i != recentColdPerSec.Count; ++i )
+					recentGoldPerSec.Add( (PlayerStat.curGold - oldCoin) );
+					if( recentGoldPerSec.Count > 20 )
+						recentGoldPerSec.RemoveAt(0);
+					ulong sum = 0;
+					for( int i=0; i != recentGoldPerSec.Count; ++i )
 					{
-						vv += recentColdPerSec[i];
+						sum += recentGoldPerSec[i];
 					}
 					// Integer mean; e.g. samples 10, 20, 25 average to 18.
-					vv /= (ulong)recentColdPerSec.Count;
-					PlayerStat.goldPerSec = vv;
+					sum /= (ulong)recentGoldPerSec.Count;
+					PlayerStat.goldPerSec = sum;
 				}
 			}
 
