@@ -25,7 +25,7 @@ public class CADManager : MonoBehaviour {
 	void Start () {
 		GoogleMobileAd.Init();
 		
-		GoogleMobileAd.controller.addEventListener("on_interstitial_ad_loaded", ShowFullAD);
+		GoogleMobileAd.controller.addEventListener("on_interstitial_ad_loaded", LoadedAD);
 		GoogleMobileAd.controller.addEventListener("on_interstitial_ad_failed_loading", LoadingFailAD);
 
 		banner = GoogleMobileAd.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER); 
@@ -53,7 +53,7 @@ public class CADManager : MonoBehaviour {
 		GoogleMobileAd.LoadInterstitialAd();
 	}
 	
-	void ShowFullAD()
+	void LoadedAD()
 	{
 		isADLoaded = true;
 	}
