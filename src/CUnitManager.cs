@@ -99,9 +99,9 @@ public class CUnitManager : MonoBehaviour {
 					
 					x = UnityEngine.Random.Range(4000, 4500) / 1000.0f;
 					z = UnityEngine.Random.Range(0, -8000) / 1000.0f;
-					playerInst = (GameObject)Instantiate(enemyObject[0], new Vector3(x, 0.1f, z), Quaternion.Euler(0, 0, 0));
-					playerAI = playerInst.GetComponent(typeof(CUnitAI)) as CUnitAI;
-					playerAI.SetInfo(false, 0, 1.0f, 15);
+					GameObject enemyInst = (GameObject)Instantiate(enemyObject[0], new Vector3(x, 0.1f, z), Quaternion.Euler(0, 0, 0));
+					CUnitAI enemyAI = enemyInst.GetComponent(typeof(CUnitAI)) as CUnitAI;
+					enemyAI.SetInfo(false, 0, 1.0f, 15);
 					
 					touchCount++;
 				}
