@@ -32,14 +32,14 @@ public class CUnitManager : MonoBehaviour {
 	CUIManager uiManager;
 	GameObject[] pgo = null;
 	GameObject[] ego = null;
-	double curPlayerKillGauage;
-	double curEnemyKillGauage;
-	double tarPlayerKillGauage;
-	double tarEnemyKillGauage;
-	double curPlayerUnitGauage;
-	double curEnemyUnitGauage;
-	double tarPlayerUnitGauage;
-	double tarEnemyUnitGauage;
+	double curPlayerKillGauge;
+	double curEnemyKillGauge;
+	double tarPlayerKillGauge;
+	double tarEnemyKillGauge;
+	double curPlayerUnitGauge;
+	double curEnemyUnitGauge;
+	double tarPlayerUnitGauge;
+	double tarEnemyUnitGauge;
 	void lowInfoProc() {
 		lowInfoTimer += Time.deltaTime;
 		if( lowInfoTimer > 1 )
@@ -48,25 +48,25 @@ public class CUnitManager : MonoBehaviour {
 			if( pgo == null || ego == null ) return;
 			lowInfoTimer -= 1;
 
-			tarPlayerKillGauage = PlayerStat.playerKillPerSec;
-			tarEnemyKillGauage = PlayerStat.enemyKillPerSec;
+			tarPlayerKillGauge = PlayerStat.playerKillPerSec;
+			tarEnemyKillGauge = PlayerStat.enemyKillPerSec;
 			
 			PlayerStat.enemyKillPerSec = 0;
 			PlayerStat.playerKillPerSec = 0;
 			
-			tarPlayerUnitGauage = pgo.Length;
-			tarEnemyUnitGauage = ego.Length;
+			tarPlayerUnitGauge = pgo.Length;
+			tarEnemyUnitGauge = ego.Length;
 		}
 		// Each frame the gauges move 10% of the way to their targets, smoothing the once-a-second
 		// jumps.
-		curPlayerKillGauage += (tarPlayerKillGauage - curPlayerKillGauage) * 0.1f;
-		curEnemyKillGauage += (tarEnemyKillGauage - curEnemyKillGauage) * 0.1f;
+		curPlayerKillGauge += (tarPlayerKillGauge - curPlayerKillGauge) * 0.1f;
+		curEnemyKillGauge += (tarEnemyKillGauge - curEnemyKillGauge) * 0.1f;
 		
-		curPlayerUnitGauage += (tarPlayerUnitGauage - curPlayerUnitGauage) * 0.1f;
-		curEnemyUnitGauage += (tarEnemyUnitGauage - curEnemyUnitGauage) * 0.1f;
+		curPlayerUnitGauge += (tarPlayerUnitGauge - curPlayerUnitGauge) * 0.1f;
+		curEnemyUnitGauge += (tarEnemyUnitGauge - curEnemyUnitGauge) * 0.1f;
 		
-		uiManager.setLowModeGaugeKill(curPlayerKillGauage, curEnemyKillGauage);
-		uiManager.setLowModeGaugeUnit(curPlayerUnitGauage, curEnemyUnitGauage);
+		uiManager.setLowModeGaugeKill(curPlayerKillGauge, curEnemyKillGauge);
+		uiManager.setLowModeGaugeUnit(curPlayerUnitGauge, curEnemyUnitGauge);
 	}
 	
 	void touchProc() {
@@ -310,11 +310,11 @@ public class CUnitManager : MonoBehaviour {
 	public void CreateEffect(Vector3 pos, enumEffect effect, float scale = 1, float time = 1 )
 	{
 		// The effect value indexes effectObject, so the array must cover every enumEffect used.
-		GameObject effectInstatiate = (GameObject)Instantiate(effectObject[(int)effect], pos, Quaternion.identity);
-		if(effectInstatiate)
+		GameObject effectInstance = (GameObject)Instantiate(effectObject[(int)effect], pos, Quaternion.identity);
+		if(effectInstance)
 		{
-			effectInstatiate.transform.localScale = new Vector3(scale, scale, scale);
-			Destroy(effectInstatiate, time);
+			effectInstance.transform.localScale = new Vector3(scale, scale, scale);
+			Destroy(effectInstance, time);
 		}
 	}
 }
