@@ -248,7 +248,7 @@ public class CUIManager : MonoBehaviour
         }
 	}
 
-	public void CreatChest ( Vector2 pos, float lifeTime )
+	public void CreateChest ( Vector2 pos, float lifeTime )
 	{
 		GameObject newChest = (GameObject)Instantiate(chest);
 

@@ -274,7 +274,7 @@ public class CUnitManager : MonoBehaviour {
 			{
 				chestTime = 10;
 				if( UnityEngine.Random.value <= chestRate )
-					uiManager.CreatChest( 
+					uiManager.CreateChest( 
 						new Vector2(UnityEngine.Random.Range(-264, 264), UnityEngine.Random.Range(-444, 444)),
 					    10);
 			

@@ -21,7 +21,7 @@ public class ChestSaveAndAdTests : GameTest
 	public void UntappedChestGoesAfterItsLife()
 	{
 		Run(1);
-		ui.CreatChest(new Vector2(100, 200), 10);
+		ui.CreateChest(new Vector2(100, 200), 10);
 		Transform uiCamera = ui.uiCamera.transform;
 		GameObject chest = uiCamera.GetChild(uiCamera.childCount - 1).gameObject;	// not one that the game rolls
 		Run(9.9f);
@@ -35,7 +35,7 @@ public class ChestSaveAndAdTests : GameTest
 	{
 		PlayerStat.upgradeLevel[2] = 0;	// kills pay nothing, so only the chest moves the gold
 		Run(1);
-		ui.CreatChest(new Vector2(100, 200), 10);
+		ui.CreateChest(new Vector2(100, 200), 10);
 		Run(1);	// before the game's own first roll for a chest, at 5 seconds
 		Host.Execute("click chest(Clone)");
 		Assert.True(GameObject.Find("chest(Clone)") == null);
