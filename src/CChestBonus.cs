@@ -25,7 +25,7 @@ public class CChestBonus : MonoBehaviour {
 
 			// Stage 2 gives roughly 100,000 to 300,000 gold.
 			ulong numGold = (ulong)(UnityEngine.Random.Range(PlayerStat.curStage*50000, PlayerStat.curStage*150000));
-			PlayerStat.curGold += (ulong)numGold;
+			PlayerStat.curGold += numGold;
 			getGold.text = numGold.ToString("#,##0");
 		}
 		if(idx ==1) {

@@ -145,7 +145,7 @@ public class CUIManager : MonoBehaviour
         UISlider gauge = gaugeStage.GetComponent<UISlider>();
 
         // Fills the stage gauge with the ratio, e.g. 30 of 120 gives 0.25.
-        double value = (double)curValue / (double)maxValue;
+        double value = curValue / maxValue;
         gauge.value = (float)value;
 
         // The gauge is tinted red while the exp bonus runs, and white otherwise, with the same
@@ -169,7 +169,7 @@ public class CUIManager : MonoBehaviour
 
         // The player's share of the combined count, e.g. 3 player kills against 1 enemy kill fills
         // 0.75; with none on either side it stands even.
-        double value = player + enemy > 0 ? (double)player / (double)( player + enemy) : 0.5;
+        double value = player + enemy > 0 ? player / ( player + enemy) : 0.5;
         gauge.value = (float)value;
 
 	    playerKillCnt.text = player.ToString("#,##0");
@@ -181,7 +181,7 @@ public class CUIManager : MonoBehaviour
 	
         UISlider gauge = lowModeGaugeUnit.GetComponent<UISlider>();
 
-        double value = player + enemy > 0 ? (double)player / (double)(player + enemy) : 0.5;
+        double value = player + enemy > 0 ? player / (player + enemy) : 0.5;
         gauge.value = (float)value;
 
         playerUnitCnt.text = player.ToString("#,##0");
@@ -431,11 +431,11 @@ public class CUIManager : MonoBehaviour
 
 		// upgrade button 표시
 		
-		for ( int i = 0; i < (int)PlayerStat.MAX_UPGRADE; i++ )
+		for ( int i = 0; i < PlayerStat.MAX_UPGRADE; i++ )
 		{
-            ulong needPrice = PlayerStat.getNeedUpgradePrice((int)i);
+            ulong needPrice = PlayerStat.getNeedUpgradePrice(i);
 			
-			switch ( (int) i )
+			switch ( i )
 			{
 			case 0 :
                 btnOfflinePrice.text = needPrice.ToString("#,##0");
@@ -573,7 +573,7 @@ public class CUIManager : MonoBehaviour
 		
 
 		
-		for ( i = 0; i < (int)PlayerStat.MAX_UPGRADE; i++ )
+		for ( i = 0; i < PlayerStat.MAX_UPGRADE; i++ )
 		{
 			// A level equal to or above its cap counts as maxed, so a button is disabled even if
 			// the level has overshot the cap.
@@ -581,21 +581,21 @@ public class CUIManager : MonoBehaviour
 			{
 				btn[i].GetComponent<UIButton>().isEnabled = false;
 				priceBtnLabel[i].text = "MAXED";
-				priceBtnLabel[i].GetComponent<UILabel>().color = new Color(1f,0f,0f);
-				levelBtnLabel[i].GetComponent<UILabel>().color = new Color(1f,0f,0f);
+				priceBtnLabel[i].color = new Color(1f,0f,0f);
+				levelBtnLabel[i].color = new Color(1f,0f,0f);
 
 			}
 			else if ( PlayerStat.getNeedUpgradePrice(i) > PlayerStat.curGold )
 			{
 				btn[i].GetComponent<UIButton>().isEnabled = false;
-				priceBtnLabel[i].GetComponent<UILabel>().color = new Color(1f,0f,0f);
-				levelBtnLabel[i].GetComponent<UILabel>().color = new Color(1f,0f,0f);
+				priceBtnLabel[i].color = new Color(1f,0f,0f);
+				levelBtnLabel[i].color = new Color(1f,0f,0f);
 			}
 			else
 			{
 				btn[i].GetComponent<UIButton>().isEnabled = true;	
-				priceBtnLabel[i].GetComponent<UILabel>().color = new Color(0f,0f,0f);
-				levelBtnLabel[i].GetComponent<UILabel>().color = new Color(0f,0f,0f);
+				priceBtnLabel[i].color = new Color(0f,0f,0f);
+				levelBtnLabel[i].color = new Color(0f,0f,0f);
 			}
 
 		}

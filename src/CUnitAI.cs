@@ -46,11 +46,11 @@ public class CUnitAI : MonoBehaviour {
 					// Kill gold is level of upgrade 2 times 10 times the unit's gold column,
 					// scaled by stage; e.g. level 1, gold 4, stage 3 gives 1*10*4*2 = 80,
 					// truncated before the bonus times ten.
-					PlayerStat.curGold += ( (ulong)((float)PlayerStat.upgradeLevel[2] * 10 * Define.unitInfo[unitType, 3] * (1 + PlayerStat.curStage / 3.0f) ) * 10 );
+					PlayerStat.curGold += ( (ulong)(PlayerStat.upgradeLevel[2] * 10 * Define.unitInfo[unitType, 3] * (1 + PlayerStat.curStage / 3.0f) ) * 10 );
 				}
 				else
 				{
-					PlayerStat.curGold += ( (ulong)((float)PlayerStat.upgradeLevel[2] * 10 * Define.unitInfo[unitType, 3] * (1 + PlayerStat.curStage / 3.0f) ) );
+					PlayerStat.curGold += ( (ulong)(PlayerStat.upgradeLevel[2] * 10 * Define.unitInfo[unitType, 3] * (1 + PlayerStat.curStage / 3.0f) ) );
 				}
 
 				if( PlayerStat.expBonusTime > 0.0f )

@@ -80,7 +80,7 @@ public class CUnitManager : MonoBehaviour {
 				// Each tap spawns one player and one enemy per level of upgrade 1, plus one.
 				for( i=0;i != PlayerStat.upgradeLevel[1] + 1; ++i )
 				{
-					Vector2 position = (Vector2)Input.mousePosition;
+					Vector2 position = Input.mousePosition;
 			    	Ray ray = Camera.main.ScreenPointToRay (position);
 			    	RaycastHit hit;
 			    	Physics.Raycast(ray, out hit);
@@ -170,7 +170,7 @@ public class CUnitManager : MonoBehaviour {
 						
 						float mlt = 1;
 						// Each level of upgrade 14 adds a 1% chance of a triple-strength unit.
-						float mlpr = (float)PlayerStat.upgradeLevel[14] * 0.01f; // powerup++
+						float mlpr = PlayerStat.upgradeLevel[14] * 0.01f; // powerup++
 						if( UnityEngine.Random.value < mlpr ) {
 							mlt = 3;
 						}
