@@ -119,12 +119,12 @@ public class CUnitAI : MonoBehaviour {
 				break;
 		}
 
-		Component[] rd = this.gameObject.GetComponentsInChildren<Renderer>();
+		Renderer[] rd = this.gameObject.GetComponentsInChildren<Renderer>();
 		int i;
 		// Renderers are only switched off, so hidden units still fight and collide.
 		for( i=0;i != rd.Length; ++i )
 		{
-			rd[i].renderer.enabled = r;
+			rd[i].enabled = r;
 		}
 	}
 

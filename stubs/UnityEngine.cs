@@ -155,7 +155,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		internal override bool destroyed { get { return gameObject.destroyed; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
