@@ -39,9 +39,9 @@ public class CGame : MonoBehaviour {
 			if( lastFrameCount < 5 ) {
 				// do not calc every second;
 				if( lowModeCheck <= 0 ) {
-					GameObject gameObject = GameObject.Find("UI Root");
-					if( gameObject ) {
-						CUIManager ui = gameObject.GetComponent(typeof(CUIManager)) as CUIManager;
+					GameObject uiRoot = GameObject.Find("UI Root");
+					if( uiRoot ) {
+						CUIManager ui = uiRoot.GetComponent(typeof(CUIManager)) as CUIManager;
 						if( ui ) {
 							if( PlayerStat.offlineGainGold > 0 || PlayerStat.offlineGainExp > 0 )
 								ui.SetGuideLowMode( true );
@@ -118,9 +118,9 @@ public class CGame : MonoBehaviour {
 			PlayerStat.load();
 			Debug.Log("OnApplicationPause : false ");
 
-			GameObject gameObject = GameObject.Find("UI Root");
-			if( gameObject ) {
-				CUIManager ui = gameObject.GetComponent(typeof(CUIManager)) as CUIManager;
+			GameObject uiRoot = GameObject.Find("UI Root");
+			if( uiRoot ) {
+				CUIManager ui = uiRoot.GetComponent(typeof(CUIManager)) as CUIManager;
 				if( ui ) {
 					if( PlayerStat.offlineGainGold > 0 || PlayerStat.offlineGainExp > 0 )
 						ui.SetOfflineBonusWnd(PlayerStat.offlineGainGold, (ulong)PlayerStat.offlineGainExp );

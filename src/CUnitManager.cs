@@ -18,8 +18,8 @@ public class CUnitManager : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		GameObject gameObject = GameObject.Find("UI Root");
-		uiManager = gameObject.GetComponent(typeof(CUIManager)) as CUIManager;
+		GameObject uiRoot = GameObject.Find("UI Root");
+		uiManager = uiRoot.GetComponent(typeof(CUIManager)) as CUIManager;
 		
 		PlayerStat.load();
 		
