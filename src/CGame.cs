@@ -65,8 +65,7 @@ public class CGame : MonoBehaviour {
 						sum += recentGoldPerSec[i];
 					}
 					// Integer mean; e.g. samples 10, 20, 25 average to 18.
-					sum /= (ulong)recentGoldPerSec.Count;
-					PlayerStat.goldPerSec = sum;
+					PlayerStat.goldPerSec = sum / (ulong)recentGoldPerSec.Count;
 				}
 			}
 
